@@ -156,7 +156,7 @@ namespace BluetoothProximity.Services
             // Throws if no trigger is configured for the device type.
             var trigger = Configuration.Triggers.First(x => x.TriggerType == device.DeviceType);
 
-            var canExecute = trigger.CanExecute;
+            var canExecute = trigger.CanExecute && device.IsAllowed;
 
             return canExecute;
         }

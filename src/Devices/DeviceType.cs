@@ -1,0 +1,9 @@
+namespace BluetoothProximity.Devices
+{
+    public enum DeviceType
+    {
+        Usb,
+        Bluetooth,
+        WiFi
+    }
+}

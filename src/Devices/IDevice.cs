@@ -1,0 +1,6 @@
+namespace BluetoothProximity.Devices
+{
+    public interface IDevice
+    {
+    }
+}

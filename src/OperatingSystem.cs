@@ -1,0 +1,9 @@
+namespace BluetoothProximity
+{
+    public enum OperatingSystem
+    {
+        XP,
+        Vista7,
+        NotSupported
+    }
+}

@@ -1,0 +1,7 @@
+namespace BluetoothProximity.Services
+{
+    public interface INotifyService
+    {
+        void Notify(string title, string message);
+    }
+}
