@@ -314,12 +314,13 @@ namespace BluetoothProximity.Services
 
         private void WiFiScan(object empty)
         {
-            var wlanInterface = wlanClient.Interfaces.FirstOrDefault(x => x.InterfaceState != NativeWifi.Wlan.WlanInterfaceState.NotReady);
+            var wlanInterface = wlanClient == null ? null : wlanClient.Interfaces.FirstOrDefault(x => x.InterfaceState != NativeWifi.Wlan.WlanInterfaceState.NotReady);
 
-            // No ready interface means all Wi-Fi devices count as absent.
+            // No client or no ready interface means all Wi-Fi devices count as absent.
             if (wlanInterface == null)
             {
-                if (this.MonitoredDevices.Where(x => x.DeviceType == DeviceType.WiFi).Count() > 0)
+                // MonitoredDevices is read on the dispatcher thread, which owns it.
+                if (mainThreadDispatcher.Invoke(() => this.MonitoredDevices.Where(x => x.DeviceType == DeviceType.WiFi).Count() > 0))
                 {
                     mainThreadDispatcher.BeginInvoke((Action)(() =>
                     {
