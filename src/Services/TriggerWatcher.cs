@@ -156,9 +156,7 @@ namespace BluetoothProximity.Services
             // Throws if no trigger is configured for the device type.
             var trigger = Configuration.Triggers.First(x => x.TriggerType == device.DeviceType);
 
-            var canExecute = trigger.CanExecute && device.IsAllowed;
-
-            return canExecute;
+            return trigger.CanExecute && device.IsAllowed;
         }
 
         #endregion
@@ -176,7 +174,7 @@ namespace BluetoothProximity.Services
             {
                 if (dev.IsPresent == true)
                 {
-                    previousDevices.Add((Device)dev);
+                    previousDevices.Add(dev);
                 }
             }
 
@@ -254,7 +252,7 @@ namespace BluetoothProximity.Services
                     usbDrive = drives.SingleOrDefault(x => x.VolumeLabel == device.UniqueIdentifier);
                     this.DetectChangeAndExecute(usbDrive, device, this.usbFirstTime);
                 }
-                catch(Exception ex)
+                catch (Exception)
                 {
                     this.DetectChangeAndExecute(null, device, this.usbFirstTime);
                 }
