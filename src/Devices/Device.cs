@@ -25,7 +25,7 @@ namespace BluetoothProximity.Devices
         #region Public properties
 
         /// <summary>
-        /// Presumably the store key; it is never set in the shown code.
+        /// The store key; the repository sets it when the device is added.
         /// </summary>
         public long Id { get; set; }
 
